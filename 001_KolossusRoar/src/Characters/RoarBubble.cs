@@ -2,7 +2,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 using Kolossus_Roar;
-using Kolossus_Roar.Actions;
 using Kolossus_Roar.Camera;
 using Kolossus_Roar.Global_Variables;
 using Kolossus_Roar.ObjectGeneration;

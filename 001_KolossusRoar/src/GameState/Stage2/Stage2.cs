@@ -5,9 +5,7 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Kolossus_Roar.Global_Variables; 
-using Kolossus_Roar.UserInterface; 
 using Kolossus_Roar.ObjectGeneration;
-using Kolossus_Roar.Controls;
 using Kolossus_Roar.Camera;
 
 

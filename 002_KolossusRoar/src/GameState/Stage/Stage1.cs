@@ -11,7 +11,6 @@ using Microsoft.Xna.Framework.Media;
 using Kolossus_Roar.GameState;
 using Kolossus_Roar.ObjectGeneration;
 using Kolossus_Roar.Global_Variables;
-using Kolossus_Roar.Utility;
 using Kolossus_Roar.Camera;
 #endregion
 

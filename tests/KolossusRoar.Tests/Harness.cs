@@ -1,0 +1,120 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using Kolossus_Roar.Engine;
+using Xunit;
+
+// One Game at a time in this process: every test that makes one is in this collection.
+[CollectionDefinition("Game", DisableParallelization = true)]
+public class GameCollection { }
+
+/// <summary>
+/// Starts the program's own GameController and reads the private state that shows where it is.
+/// </summary>
+static class Harness
+{
+    /// <summary>A GameController initialised as Run does it (content loaded), one frame run.</summary>
+    public static GameController Start()
+    {
+        var game = new GameController();
+        game.RunOneFrame();
+        return game;
+    }
+
+    /// <summary>Runs the game's loop, one script step a frame; each step yields the frames to wait after it.</summary>
+    public static void Run(GameController game, IEnumerable<int> script)
+    {
+        game.Components.Add(new Script(game, script.GetEnumerator()));
+        game.Run();
+    }
+
+    public static T Get<T>(object o, string field) =>
+        (T)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+
+    public static void Set(object o, string field, object value) =>
+        o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(o, value);
+
+    /// <summary>An enum state field by name, such as GameEngine's currentGameState.</summary>
+    public static string State(object o, string field) => o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o).ToString();
+
+    public static GameTime Frame(int milliseconds = 16) =>
+        new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(milliseconds));
+
+    public static GamePadState Pad(float x = 0, float y = 0, params Buttons[] buttons) =>
+        new GamePadState(new Vector2(x, y), Vector2.Zero, 0, 0, buttons);
+
+    class Script : GameComponent
+    {
+        readonly IEnumerator<int> steps;
+        int wait;
+
+        public Script(Game game, IEnumerator<int> steps) : base(game)
+        {
+            this.steps = steps;
+            UpdateOrder = 1;
+        }
+
+        public override void Update(GameTime gameTime)
+        {
+            if (wait-- > 0) return;
+            if (steps.MoveNext()) wait = steps.Current;
+            else Game.Exit();
+        }
+    }
+}
+
+/// <summary>
+/// A controller for the game's loop: SDL's virtual game controller in MonoGame's own libSDL2,
+/// which GamePad.GetState reads as pad one once the loop has pumped SDL's events.
+/// </summary>
+sealed class VirtualPad : IDisposable
+{
+    const string Sdl = "libSDL2-2.0.so.0";
+    [DllImport(Sdl)] static extern int SDL_JoystickAttachVirtual(int type, int naxes, int nbuttons, int nhats);
+    [DllImport(Sdl)] static extern int SDL_JoystickDetachVirtual(int deviceIndex);
+    [DllImport(Sdl)] static extern IntPtr SDL_JoystickOpen(int deviceIndex);
+    [DllImport(Sdl)] static extern void SDL_JoystickClose(IntPtr joystick);
+    [DllImport(Sdl)] static extern int SDL_JoystickSetVirtualButton(IntPtr joystick, int button, byte value);
+    [DllImport(Sdl)] static extern int SDL_JoystickSetVirtualAxis(IntPtr joystick, int axis, short value);
+
+    public const int A = 0, B = 1, X = 2, Start = 6, DPadUp = 11, DPadDown = 12;
+    /// <summary>Frames a press or release is held, so that the game sees both edges.</summary>
+    public const int Hold = 3;
+
+    readonly int index;
+    readonly IntPtr joystick;
+
+    /// <summary>Attach after the GameController is made: its platform starts SDL.</summary>
+    public VirtualPad()
+    {
+        index = SDL_JoystickAttachVirtual(1, 6, 15, 0);
+        joystick = SDL_JoystickOpen(index);
+        Assert.NotEqual(IntPtr.Zero, joystick);
+    }
+
+    public int Press(int button) => Set(button, 1);
+    public int Release(int button) => Set(button, 0);
+
+    /// <summary>Left stick, -1..1 with y up as the game reads it.</summary>
+    public int Stick(float x, float y)
+    {
+        SDL_JoystickSetVirtualAxis(joystick, 0, (short)(x * 32767));
+        SDL_JoystickSetVirtualAxis(joystick, 1, (short)(-y * 32767));
+        return Hold;
+    }
+
+    int Set(int button, byte value)
+    {
+        SDL_JoystickSetVirtualButton(joystick, button, value);
+        return Hold;
+    }
+
+    public void Dispose()
+    {
+        SDL_JoystickClose(joystick);
+        SDL_JoystickDetachVirtual(index);
+    }
+}
