@@ -16,10 +16,21 @@ public class GameCollection { }
 /// </summary>
 static class Harness
 {
+    // Games are kept, not disposed: MonoGame's OpenAL does not start again once a game has shut
+    // it down, and a finalised game's GL resources crash the process.
+    static readonly List<GameController> games = new List<GameController>();
+
+    public static GameController New()
+    {
+        var game = new GameController();
+        games.Add(game);
+        return game;
+    }
+
     /// <summary>A GameController initialised as Run does it (content loaded), one frame run.</summary>
     public static GameController Start()
     {
-        var game = new GameController();
+        var game = New();
         game.RunOneFrame();
         return game;
     }

@@ -8,7 +8,7 @@ public class StartScreenTests
     [Fact]
     public void StartPressedAndReleasedOpensTheTrialMainMenu()
     {
-        using var game = new GameController();
+        var game = Harness.New();
         using var pad = new VirtualPad();
         var seen = new List<string>();
         Harness.Run(game, Script());
