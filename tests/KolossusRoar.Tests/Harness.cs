@@ -35,10 +35,30 @@ static class Harness
         return game;
     }
 
+    static VirtualPad pad;
+
+    /// <summary>
+    /// Pad one, attached once for the process after a game has started SDL: MonoGame keeps the
+    /// pads it has seen across games.
+    /// </summary>
+    public static VirtualPad Pad1 => pad ??= new VirtualPad();
+
+    public static object Engine(GameController game) => Get<object>(game, "gameEngine");
+
+    /// <summary>Sets an enum state field, such as GameEngine's currentGameState, by name.</summary>
+    public static void SetState(object o, string field, string value)
+    {
+        var f = o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic);
+        f.SetValue(o, Enum.Parse(f.FieldType, value));
+    }
+
     /// <summary>Runs the game's loop, one script step a frame; each step yields the frames to wait after it.</summary>
     public static void Run(GameController game, IEnumerable<int> script)
     {
         game.Components.Add(new Script(game, script.GetEnumerator()));
+        // One update a pass of the loop, so that SDL's events are pumped between any two steps; a
+        // fixed time step catches up on a slow machine with several updates in one pass.
+        game.IsFixedTimeStep = false;
         game.Run();
     }
 
@@ -84,6 +104,7 @@ static class Harness
 sealed class VirtualPad : IDisposable
 {
     const string Sdl = "libSDL2-2.0.so.0";
+    [DllImport(Sdl)] static extern bool SDL_SetHint(string name, string value);
     [DllImport(Sdl)] static extern int SDL_JoystickAttachVirtual(int type, int naxes, int nbuttons, int nhats);
     [DllImport(Sdl)] static extern int SDL_JoystickDetachVirtual(int deviceIndex);
     [DllImport(Sdl)] static extern IntPtr SDL_JoystickOpen(int deviceIndex);
@@ -101,6 +122,8 @@ sealed class VirtualPad : IDisposable
     /// <summary>Attach after the GameController is made: its platform starts SDL.</summary>
     public VirtualPad()
     {
+        // Earlier games' windows stay open, and SDL passes pad input only to the focused one.
+        SDL_SetHint("SDL_JOYSTICK_ALLOW_BACKGROUND_EVENTS", "1");
         index = SDL_JoystickAttachVirtual(1, 6, 15, 0);
         joystick = SDL_JoystickOpen(index);
         Assert.NotEqual(IntPtr.Zero, joystick);

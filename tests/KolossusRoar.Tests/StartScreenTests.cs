@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using Kolossus_Roar.Engine;
 using Xunit;
+using static Harness;
 
 [Collection("Game")]
 public class StartScreenTests
@@ -8,21 +8,21 @@ public class StartScreenTests
     [Fact]
     public void StartPressedAndReleasedOpensTheTrialMainMenu()
     {
-        var game = Harness.New();
-        using var pad = new VirtualPad();
+        var game = New();
+        var pad = Pad1;
         var seen = new List<string>();
-        Harness.Run(game, Script());
+        Run(game, Script());
         Assert.Equal(new[] { "Start", "Start", "MenuSelection" }, seen);
 
         IEnumerable<int> Script()
         {
-            var engine = Harness.Get<object>(game, "gameEngine");
+            var engine = Engine(game);
             yield return 10;
-            seen.Add(Harness.State(engine, "currentGameState"));
+            seen.Add(State(engine, "currentGameState"));
             yield return pad.Press(VirtualPad.Start);
-            seen.Add(Harness.State(engine, "currentGameState"));
+            seen.Add(State(engine, "currentGameState"));
             yield return pad.Release(VirtualPad.Start);
-            seen.Add(Harness.State(engine, "currentGameState"));
+            seen.Add(State(engine, "currentGameState"));
         }
     }
 }
