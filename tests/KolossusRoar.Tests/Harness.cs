@@ -60,6 +60,8 @@ static class Harness
         // fixed time step catches up on a slow machine with several updates in one pass.
         game.IsFixedTimeStep = false;
         game.Run();
+        // A game that closes by itself may leave a button held for the next one.
+        pad?.Reset();
     }
 
     public static T Get<T>(object o, string field) =>
@@ -127,6 +129,12 @@ sealed class VirtualPad : IDisposable
         index = SDL_JoystickAttachVirtual(1, 6, 15, 0);
         joystick = SDL_JoystickOpen(index);
         Assert.NotEqual(IntPtr.Zero, joystick);
+    }
+
+    public void Reset()
+    {
+        for (int button = 0; button < 15; button++) Release(button);
+        Stick(0, 0);
     }
 
     public int Press(int button) => Set(button, 1);
