@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Input;
 using Kolossus_Roar.Engine;
 using Xunit;
@@ -22,6 +24,10 @@ static class Harness
 
     public static GameController New()
     {
+        // The kept games' looping music would play on and slow every later test.
+        var pool = typeof(SoundEffect).Assembly.GetType("Microsoft.Xna.Framework.Audio.SoundEffectInstancePool");
+        var playing = (IList<SoundEffectInstance>)pool.GetField("_playingInstances", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+        foreach (var sound in playing.ToArray()) sound.Stop();
         var game = new GameController();
         games.Add(game);
         return game;
