@@ -62,7 +62,7 @@ public class InGameTests
         Assert.False(Get<bool>(inGame, "gameOverScreen"));
         Assert.False(stage1.gameOver);
 
-        Set(inGame, "stage", Get<object>(inGame, "stage").GetType().GetEnumValues().GetValue(1));
+        SetState(inGame, "stage", "Stage2");
         for (int lives = 1; lives >= 0; lives--)
         {
             stage2.Reset(new Kolossus_Roar.Camera.Camera2D(game.graphics, default));
@@ -107,7 +107,7 @@ public class InGameTests
         var inGame = game.Components.OfType<InGame>().Single();
         var stage2 = game.Components.OfType<Stage2>().Single();
         inGame.Reset();
-        Set(inGame, "stage", Get<object>(inGame, "stage").GetType().GetEnumValues().GetValue(1));
+        SetState(inGame, "stage", "Stage2");
         stage2.gameOver = stage2.nextStage = true;
 
         Assert.False(Press(inGame, none));
