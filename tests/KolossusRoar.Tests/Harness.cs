@@ -117,7 +117,7 @@ sealed class VirtualPad : IDisposable
     [DllImport(Sdl)] static extern int SDL_JoystickSetVirtualButton(IntPtr joystick, int button, byte value);
     [DllImport(Sdl)] static extern int SDL_JoystickSetVirtualAxis(IntPtr joystick, int axis, short value);
 
-    public const int A = 0, B = 1, X = 2, Start = 6, DPadUp = 11, DPadDown = 12;
+    public const int A = 0, Start = 6;
     /// <summary>Frames a press or release is held, so that the game sees both edges.</summary>
     public const int Hold = 3;
 
