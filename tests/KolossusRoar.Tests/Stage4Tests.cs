@@ -1,5 +1,6 @@
 using System.Linq;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Kolossus_Roar.Camera;
 using Kolossus_Roar.GameState.Stage4;
@@ -42,6 +43,29 @@ public class Stage4Tests
         Assert.False(stage.gameOver);
         stage.Update(Frame(999), camera, none, none);
         Assert.True(stage.gameOver);
+    }
+
+    [Fact]
+    public void TheBossHealthBarShowsAboveTheBackground()
+    {
+        var (stage, camera, _, _) = Begin();
+        var device = stage.GraphicsDevice;
+        var bar = new Color[1];
+        Get<Texture2D>(stage, "bossHealthBarTex").GetData(0, new Rectangle(0, 0, 1, 1), bar, 0, 1);
+        var target = new RenderTarget2D(device, 1280, 720);
+        var spriteBatch = new SpriteBatch(device);
+        // Drawn as GameEngine draws a frame: one batch, FrontToBack.
+        device.SetRenderTarget(target);
+        spriteBatch.Begin(SpriteSortMode.FrontToBack, BlendState.AlphaBlend);
+        stage.Draw(Frame(), spriteBatch, camera);
+        spriteBatch.End();
+        device.SetRenderTarget(null);
+        var screen = new Color[1280 * 720];
+        target.GetData(screen);
+
+        Assert.Equal(bar[0], screen[72 * 1280 + 400]);
+        Assert.Equal(bar[0], screen[121 * 1280 + 899]);
+        Assert.NotEqual(bar[0], screen[121 * 1280 + 900]);
     }
 
     [Fact]

@@ -248,7 +248,7 @@ namespace Kolossus_Roar.GameState.Stage4
             // Platforms
             platformTex = Game.Content.Load<Texture2D>(@"Images\Stage4\Platform");
             platforms[0] = new Background(platformTex, platform1Pos);
-            // Platforms sit just in front of the background (0.001). The health bar (0.0001) and
+            // Platforms sit just in front of the background (0.001). The health bar (0.011) and
             // the sprites (0.5) use other depths.
             platforms[0].layerDepth = 0.0011f;
             platforms[1] = new Background(platformTex, platform2Pos);
@@ -289,7 +289,7 @@ namespace Kolossus_Roar.GameState.Stage4
             // stays fixed at 50.
             bossHealthBar.textureImageRect.Width = bossHealthBarFrameSizeDef.X;
             bossHealthBar.textureImageRect.Height = bossHealthBarFrameSizeDef.Y;
-            bossHealthBar.layerDepth = 0.0001f;
+            bossHealthBar.layerDepth = 0.011f;
 
             boss.alive = true;
         }
