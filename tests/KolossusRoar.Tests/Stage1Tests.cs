@@ -91,5 +91,12 @@ public class Stage1Tests
         Assert.True(walkers[1].layerDepth < player.layerDepth);
         Assert.True(player.layerDepth < walkers[2].layerDepth);
         Assert.True(walkers[2].layerDepth < walkers[0].layerDepth);
+
+        // One frame later the lowest rises past two sprites before it in the list.
+        walkers[0].position.Y -= 130;
+        stage.Update(Frame(), camera, none, none);
+        Assert.True(walkers[1].layerDepth < walkers[0].layerDepth);
+        Assert.True(walkers[0].layerDepth < player.layerDepth);
+        Assert.True(player.layerDepth < walkers[2].layerDepth);
     }
 }

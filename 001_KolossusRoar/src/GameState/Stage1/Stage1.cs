@@ -564,9 +564,9 @@ namespace Kolossus_Roar.GameState.Stage1
                 sortSpriteNode = sortSpriteNode.Next;
                 sortSpriteNodeLast = sortSprites.First;
                 // Each step compares the current node with its predecessor. sortSpriteNodeLast
-                // holds the node where the backward walk began, so after a node has sunk into
-                // place the walk resumes there instead of creeping forward again. Whenever it
-                // equals First, no backward walk is in progress.
+                // holds the node that took the sinking node's place where the backward walk began,
+                // so after a node has sunk into place the walk resumes there instead of creeping
+                // forward again. Whenever it equals First, no backward walk is in progress.
                 do
                 {
                     // Equal posY counts as already in order, which keeps the loop from swapping
@@ -588,13 +588,12 @@ namespace Kolossus_Roar.GameState.Stage1
                         sortSpriteNodePrevious = sortSpriteNode.Previous;
                         sortSprites.Remove(sortSpriteNode);
                         sortSprites.AddBefore(sortSpriteNodePrevious, sortSpriteNode);
-                        // Near the head there is nothing left to compare against, so the walk goes
-                        // forward rather than back.
-                        if (sortSpriteNode != sortSprites.First && sortSpriteNode != sortSprites.First.Next)
+                        // The moved node is compared again with its new predecessor. At the head
+                        // there is nothing left to compare against, so the walk goes forward.
+                        if (sortSpriteNode != sortSprites.First)
                         {
                             if (sortSpriteNodeLast == sortSprites.First)
-                                sortSpriteNodeLast = sortSpriteNode;
-                            sortSpriteNode = sortSpriteNode.Previous;
+                                sortSpriteNodeLast = sortSpriteNodePrevious;
                         }
                         else
                             sortSpriteNode = sortSpriteNode.Next;
