@@ -102,6 +102,13 @@ public class Stage4Tests
             stage.Update(Frame(), camera, Pad(1, 0), none);
         Assert.True(player.position.X > 128 + 188);
         Assert.Equal(floor, player.position.Y);
+
+        // Replayed while he falls off the platform's edge, he jumps from the floor at once.
+        player.position = new Vector2(128 + 188 + 1, platform);
+        stage.Update(Frame(), camera, none, none);
+        stage.Reset(camera);
+        for (int i = 0; i < 5; i++) stage.Update(Frame(), camera, holdA, none);
+        Assert.True(player.position.Y < floor - 20);
     }
 
     [Fact]

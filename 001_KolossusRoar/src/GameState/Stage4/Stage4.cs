@@ -107,6 +107,7 @@ namespace Kolossus_Roar.GameState.Stage4
             // The player's position is its top-left corner, so it stands on the floor line by
             // subtracting its frame height.
             player.position.Y = playerPosDefault.Y - player.frameSize.Y;
+            player.Restart();
             // Clears every roar still in flight, so none can hit the boss on the first frame of
             // the new run.
             for(int i = 0; i < player.roars.Length; ++i)
@@ -389,7 +390,9 @@ namespace Kolossus_Roar.GameState.Stage4
 
         public void Restart()
         {
-
+            // A fall cut short by the end of a run must not carry into the next one.
+            falling = false;
+            gravityCur = 0f;
         }
 
         public void Update(GameTime gameTime, Camera2D camera, GamePadState state, GamePadState stateOld)
