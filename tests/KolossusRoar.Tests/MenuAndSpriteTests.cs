@@ -1,6 +1,8 @@
+using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
+using Kolossus_Roar.Camera;
 using Kolossus_Roar.Global_Variables;
 using Kolossus_Roar.Menu;
 using Kolossus_Roar.ObjectGeneration;
@@ -53,5 +55,40 @@ public class MenuAndSpriteTests
         seen.Clear();
         for (int i = 0; i < 3; i++) { sprite.UpdateLoop(Frame()); seen.Add(sprite.currentFrame); }
         Assert.Equal(new[] { new Point(0, 1), new Point(2, 0), new Point(0, 1) }, seen);
+    }
+
+    [Fact]
+    public void AShakeLastsOneFrameAndTheViewComesBackToItsHeight()
+    {
+        var camera = new Camera2D(Start().graphics, Vector2.Zero) { cameraShake = true };
+        for (int i = 0; i < 100; i++) camera.Update(Frame(), Vector2.Zero);
+        camera.cameraShake = false;
+        camera.Update(Frame(), Vector2.Zero);
+        Assert.Equal(0, camera._position.Y);
+    }
+
+    [Fact]
+    public void AScrollingRingDrawsTheTileAfterTheActiveOne()
+    {
+        var game = Start();
+        var device = game.GraphicsDevice;
+        var tex = new Texture2D(device, 1280, 4);
+        tex.SetData(Enumerable.Repeat(Color.White, 1280 * 4).ToArray());
+        var ring = new ScrollingBackground(new[] { new Background(tex, Vector2.Zero), new Background(tex, Vector2.Zero), new Background(tex, Vector2.Zero) }, false, false);
+        var camera = new Camera2D(game.graphics, new Vector2(1300, 0));
+        Assert.True(ring.Update(camera));
+
+        var target = new RenderTarget2D(device, 1280, 4);
+        var spriteBatch = new SpriteBatch(device);
+        device.SetRenderTarget(target);
+        device.Clear(Color.Transparent);
+        spriteBatch.Begin();
+        ring.Draw(Frame(), spriteBatch, camera);
+        spriteBatch.End();
+        device.SetRenderTarget(null);
+        var screen = new Color[1280 * 4];
+        target.GetData(screen);
+        Assert.Equal(Color.White, screen[10]);
+        Assert.Equal(Color.White, screen[1275]);
     }
 }

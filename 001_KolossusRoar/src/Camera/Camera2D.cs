@@ -64,6 +64,9 @@ namespace Kolossus_Roar.Camera
             // presumably by one sprite width, and 640 is half of a 1280-wide screen. For example,
             // players at 1000 and 1200 give 1000 + 165 - 640 = 525.
             _position.X = leftMostPlayer + (rightMostPlayer + 130 - leftMostPlayer) / 2 - 640;
+            // Y rests on bottomBound, so like X it is set anew each frame and a shake lasts one
+            // frame.
+            _position.Y = bottomBound;
 
             // Shake is applied before the clamps, so at a bound the horizontal jitter is cut off.
             if (cameraShake)
@@ -75,8 +78,7 @@ namespace Kolossus_Roar.Camera
             if (_position.X > rightBound)
                 _position.X = rightBound;
 
-            // Y is only clamped from below. Upward shakes can pile up without limit, because this
-            // method never restores Y. topBound is not used.
+            // Y is only clamped from below, which cuts off downward shakes. topBound is not used.
             if (_position.Y > bottomBound)
             {
                 _position.Y = bottomBound;

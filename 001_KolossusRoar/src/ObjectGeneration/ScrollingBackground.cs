@@ -144,15 +144,15 @@ namespace Kolossus_Roar.ObjectGeneration
             return false;
         }
         /// <summary>
-        /// Draws only the active tile and the one before it in the ring, so the view must never
+        /// Draws only the active tile and the one after it in the ring, so the view must never
         /// span more than two tiles at once.
         /// </summary>
         public void Draw(GameTime gameTime, SpriteBatch spriteBatch, Camera2D camera)
         {
             backgrounds[activeBackground].Draw(gameTime, spriteBatch, camera);
 
-            if (activeBackground == 0) backgrounds[backgrounds.Length - 1].Draw(gameTime, spriteBatch, camera);
-            else backgrounds[activeBackground - 1].Draw(gameTime, spriteBatch, camera);
+            if (activeBackground == backgrounds.Length - 1) backgrounds[0].Draw(gameTime, spriteBatch, camera);
+            else backgrounds[activeBackground + 1].Draw(gameTime, spriteBatch, camera);
         }
 
         public Rectangle ActiveBackgroundRect
