@@ -224,7 +224,7 @@ namespace Kolossus_Roar.ObjectGeneration
             this.textureImage.GetData(this.textureData);
             // Each sprite gets a new GUID, so two sprites never share one.
             this.guid = System.Guid.NewGuid();
-            Node node = new Node(this.guid);
+            this.node = new Node(this.guid);
         }
         #endregion
         #region extra methods
@@ -461,12 +461,12 @@ namespace Kolossus_Roar.ObjectGeneration
         public bool IsOutOfBounds(Rectangle outOfBoundsRect)
         {
             // A sprite counts as out of bounds only once it is fully past the left or top edge (a
-            // whole frame width or height beyond). On the right and bottom, passing the viewport
+            // whole frame width or height beyond). On the right and bottom, passing the area's
             // edge is enough.
-            if (this.position.X < (-1 * this.frameSize.X) || 
-                this.position.X > Global_Variables.GENERAL.BOUNDING_VIEWPORT.Width || 
-                this.position.Y < (-1 * this.frameSize.Y) || 
-                this.position.Y > Global_Variables.GENERAL.BOUNDING_VIEWPORT.Height)
+            if (this.position.X < outOfBoundsRect.Left - this.frameSize.X || 
+                this.position.X > outOfBoundsRect.Right || 
+                this.position.Y < outOfBoundsRect.Top - this.frameSize.Y || 
+                this.position.Y > outOfBoundsRect.Bottom)
             {
                 return true;
             }

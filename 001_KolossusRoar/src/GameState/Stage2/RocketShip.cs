@@ -86,6 +86,7 @@ namespace Kolossus_Roar.GameState.Stage2
             // Spawn Y is the viewport's bottom value, so the rocket starts at the lower edge.
             position.X = inpPosX + GENERAL.RND.Next(GENERAL.BOUNDING_VIEWPORT.X, GENERAL.BOUNDING_VIEWPORT.Width);
             position.Y = GENERAL.BOUNDING_VIEWPORT.Height;            
+            speed.X = inpSpeedX;
 
             // The speed is negated so that the rocket moves up the screen.
             speed.Y = -(float)(GENERAL.RND.Next(speedYRan.X, speedYRan.Y)) / 100;            
