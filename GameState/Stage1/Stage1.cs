@@ -1,71 +1,80 @@
 using System.Collections.Generic;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using Kolossus_Roar.Camera;
+using Kolossus_Roar.Characters;
+using Kolossus_Roar.Enemies;
+using Kolossus_Roar.Global_Variables;
+using Kolossus_Roar.ObjectGeneration;
 
 namespace Kolossus_Roar.GameState.Stage1
 {
-    class Stage1 : Microsoft.Xna.Framework.DrawableGameComponent
+    class Stage1 : DrawableGameComponent
     {
         #region Declarations
 
         //Backgrounds
-        private Kolossus_Roar.ObjectGeneration.Background background;
-        private Kolossus_Roar.ObjectGeneration.Background background2;
-        private Microsoft.Xna.Framework.Graphics.Texture2D backgroundTex;
-        private Microsoft.Xna.Framework.Graphics.Texture2D backgroundTex2;
+        private Background background;
+        private Background background2;
+        private Texture2D backgroundTex;
+        private Texture2D backgroundTex2;
 
         private int floorPosY = 380;
 
         //Shadows
-        Microsoft.Xna.Framework.Graphics.Texture2D shadowTex;
+        Texture2D shadowTex;
 
         //UI
         string waveStr;
-        Microsoft.Xna.Framework.Vector2 waveStrPos = new Microsoft.Xna.Framework.Vector2(100, 72);
+        Vector2 waveStrPos = new Vector2(100, 72);
 
         //Player variables
-        Kolossus_Roar.Characters.Player player;
-        Microsoft.Xna.Framework.Graphics.Texture2D playerTex;
-        Microsoft.Xna.Framework.Audio.SoundEffect playerRoarSound;
-        Microsoft.Xna.Framework.Graphics.Texture2D playerRoarTex;
+        Player player;
+        Texture2D playerTex;
+        SoundEffect playerRoarSound;
+        Texture2D playerRoarTex;
 
         //Enemy variables
-        Kolossus_Roar.Enemies.Walker[] walkers = new Kolossus_Roar.Enemies.Walker[200];
-        Microsoft.Xna.Framework.Graphics.Texture2D walker1Tex;
-        Microsoft.Xna.Framework.Graphics.Texture2D walker2Tex;
-        Microsoft.Xna.Framework.Vector2 posRnd = new Microsoft.Xna.Framework.Vector2(0, 0);
+        Walker[] walkers = new Walker[200];
+        Texture2D walker1Tex;
+        Texture2D walker2Tex;
+        Vector2 posRnd = new Vector2(0, 0);
         int walkerCount, rndSide;
-        Microsoft.Xna.Framework.Audio.SoundEffect walkerExplosion;
+        SoundEffect walkerExplosion;
 
         //Sorting variables
-        LinkedList<Kolossus_Roar.ObjectGeneration.Sprite.Node> sortSprites = new LinkedList<Kolossus_Roar.ObjectGeneration.Sprite.Node>();
+        LinkedList<Sprite.Node> sortSprites = new LinkedList<Sprite.Node>();
 
-        LinkedListNode<Kolossus_Roar.ObjectGeneration.Sprite.Node> sortSpriteNode;
-        LinkedListNode<Kolossus_Roar.ObjectGeneration.Sprite.Node> sortSpriteNodePrevious;
-        LinkedListNode<Kolossus_Roar.ObjectGeneration.Sprite.Node> sortSpriteNodeLast;
+        LinkedListNode<Sprite.Node> sortSpriteNode;
+        LinkedListNode<Sprite.Node> sortSpriteNodePrevious;
+        LinkedListNode<Sprite.Node> sortSpriteNodeLast;
 
         float nodeLayerDepth = 0.0f;
         float nodeLayerDepthInc = 0.001f;
 
         //Clounds
-        Microsoft.Xna.Framework.Graphics.Texture2D cloudTex;
-        Kolossus_Roar.ObjectGeneration.Background[] clouds = new Kolossus_Roar.ObjectGeneration.Background[10];
-        Microsoft.Xna.Framework.Vector2 cloudPos;
+        Texture2D cloudTex;
+        Background[] clouds = new Background[10];
+        Vector2 cloudPos;
 
         //Planet
-        Kolossus_Roar.ObjectGeneration.Background planet;
-        Microsoft.Xna.Framework.Graphics.Texture2D planetTex;
+        Background planet;
+        Texture2D planetTex;
         float planetScale = 0;
         float planetScaleInc = 0.0001f;
         //KollossusFront
-        Kolossus_Roar.ObjectGeneration.Sprite kollossusFront;
-        Microsoft.Xna.Framework.Graphics.Texture2D kollossusFrontTex;
+        Sprite kollossusFront;
+        Texture2D kollossusFrontTex;
         float kollosussScale = 0;
         float kollosusScaleInc = 0.000015f;
-        Microsoft.Xna.Framework.Point kollosusFrontSheetSize = new Microsoft.Xna.Framework.Point(1, 0);
-        Microsoft.Xna.Framework.Point kollosusFrontFrameSize = new Microsoft.Xna.Framework.Point(395, 498);
+        Point kollosusFrontSheetSize = new Point(1, 0);
+        Point kollosusFrontFrameSize = new Point(395, 498);
         int kollosusMillSecPerFrame = 300;
         //KollRoar
-        Microsoft.Xna.Framework.Audio.SoundEffect kolRoar;
-        public Microsoft.Xna.Framework.Audio.SoundEffectInstance kolRoarPlayer;
+        SoundEffect kolRoar;
+        public SoundEffectInstance kolRoarPlayer;
 
         //Gameover Manager
         public bool gameOver = false;
@@ -79,7 +88,7 @@ namespace Kolossus_Roar.GameState.Stage1
         int spawnedDifficultyInc = 3;
         #endregion
 
-        public Stage1(Microsoft.Xna.Framework.Game game) : base(game)
+        public Stage1(Game game) : base(game)
         {
         
         }
@@ -96,7 +105,7 @@ namespace Kolossus_Roar.GameState.Stage1
         protected override void LoadContent()
         {
             //Shadows
-            shadowTex = Game.Content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("Images\\Test\\Shadow");
+            shadowTex = Game.Content.Load<Texture2D>("Images\\Test\\Shadow");
 
             //BackGround Objects
             LoadBackgroundObjects();
@@ -115,7 +124,7 @@ namespace Kolossus_Roar.GameState.Stage1
         /// first ten slots are revived with the same alternating textures LoadEnemies uses, forming
         /// the opening wave.
         /// </summary>
-        public void Reset(Kolossus_Roar.Camera.Camera2D camera)
+        public void Reset(Camera2D camera)
         {
             camera._position.X = 0;
 
@@ -135,7 +144,7 @@ namespace Kolossus_Roar.GameState.Stage1
             difficultyCur = 0;
 
             player.Reset();
-            player.position = new Microsoft.Xna.Framework.Vector2(Kolossus_Roar.Global_Variables.GENERAL.BOUNDING_VIEWPORT_20P.Width / 2, floorPosY + (background.textureImage.Height / 2) - playerTex.Height / 2);
+            player.position = new Vector2(GENERAL.BOUNDING_VIEWPORT_20P.Width / 2, floorPosY + (background.textureImage.Height / 2) - playerTex.Height / 2);
 
             for (int i = 0; i < walkers.Length; i++)
             {
@@ -154,7 +163,7 @@ namespace Kolossus_Roar.GameState.Stage1
             walkers[9].Reset(RndEnemyPos(walker2Tex));
         }
 
-        public virtual void Update(Microsoft.Xna.Framework.GameTime gameTime, Kolossus_Roar.Camera.Camera2D camera, Microsoft.Xna.Framework.Input.GamePadState state, Microsoft.Xna.Framework.Input.GamePadState stateOld)
+        public virtual void Update(GameTime gameTime, Camera2D camera, GamePadState state, GamePadState stateOld)
         {
             if (!nextStage)
             {
@@ -193,7 +202,7 @@ namespace Kolossus_Roar.GameState.Stage1
             
         }
 
-        private void UpdateBackgrounds(Kolossus_Roar.Camera.Camera2D camera)
+        private void UpdateBackgrounds(Camera2D camera)
         {
             for (int i = 0; i < clouds.Length; i++)
             {
@@ -203,8 +212,8 @@ namespace Kolossus_Roar.GameState.Stage1
                 // 169.
                 if (clouds[i].position.X + clouds[i].textureImageRect.Width <= camera._position.X)
                 {
-                    cloudPos.X = Kolossus_Roar.Global_Variables.GENERAL.RND.Next((int)camera._position.X + Kolossus_Roar.Global_Variables.GENERAL.BOUNDING_VIEWPORT.Width, (int)camera._position.X + Kolossus_Roar.Global_Variables.GENERAL.BOUNDING_VIEWPORT.Width + 200);
-                    cloudPos.Y = Kolossus_Roar.Global_Variables.GENERAL.RND.Next(0, 170);
+                    cloudPos.X = GENERAL.RND.Next((int)camera._position.X + GENERAL.BOUNDING_VIEWPORT.Width, (int)camera._position.X + GENERAL.BOUNDING_VIEWPORT.Width + 200);
+                    cloudPos.Y = GENERAL.RND.Next(0, 170);
                     clouds[i].position = cloudPos;
                 }
             }
@@ -215,7 +224,7 @@ namespace Kolossus_Roar.GameState.Stage1
         /// spawns 3n walkers: 3, 6, 9, 12, 15 and 18, for 63 in all. Once difficultyCur reaches the
         /// maximum the timer stops, so it stays at 30000 or more.
         /// </summary>
-        private void IncreaseDifficulty(Microsoft.Xna.Framework.GameTime gameTime)
+        private void IncreaseDifficulty(GameTime gameTime)
         {
             if (difficultyCur < difficultyMilMax)
             {
@@ -310,7 +319,7 @@ namespace Kolossus_Roar.GameState.Stage1
         /// The cutscene ends the game after 6000 ms, and gameOver is the signal used here for both
         /// losing and finishing.
         /// </summary>
-        private void UpdateCutscene(Microsoft.Xna.Framework.GameTime gameTime)
+        private void UpdateCutscene(GameTime gameTime)
         {
             cutsceneTimer += gameTime.ElapsedGameTime.Milliseconds;
 
@@ -339,7 +348,7 @@ namespace Kolossus_Roar.GameState.Stage1
             kollossusFront.UpdateLoop(gameTime);
         }
 
-        public virtual void Draw(Microsoft.Xna.Framework.GameTime gameTime, Microsoft.Xna.Framework.Graphics.SpriteBatch spriteBatch, Kolossus_Roar.Camera.Camera2D camera)
+        public virtual void Draw(GameTime gameTime, SpriteBatch spriteBatch, Camera2D camera)
         {
             if (!nextStage)
             {
@@ -357,7 +366,7 @@ namespace Kolossus_Roar.GameState.Stage1
 
         }
 
-        private void UpdateEnemies(Microsoft.Xna.Framework.GameTime gameTime)
+        private void UpdateEnemies(GameTime gameTime)
         {
             for (int i = 0; i < walkers.Length; i++)
             {
@@ -369,7 +378,7 @@ namespace Kolossus_Roar.GameState.Stage1
             }
         }
 
-        private void DrawBackgroundObjects(Microsoft.Xna.Framework.GameTime gameTime, Microsoft.Xna.Framework.Graphics.SpriteBatch spriteBatch, Kolossus_Roar.Camera.Camera2D camera)
+        private void DrawBackgroundObjects(GameTime gameTime, SpriteBatch spriteBatch, Camera2D camera)
         {
             background.Draw(gameTime, spriteBatch, camera);
             background2.Draw(gameTime, spriteBatch, camera);
@@ -380,15 +389,15 @@ namespace Kolossus_Roar.GameState.Stage1
             // Wave number is the completed steps plus one, out of 30000 / 5000 + 1 = 7, so the
             // display runs from "Wave: 1/7" to "Wave: 7/7".
             waveStr = "Wave: " + ((difficultyCur / difficultyIncMill) + 1) + "/" + ((difficultyMilMax / difficultyIncMill) + 1);
-            spriteBatch.DrawString(Kolossus_Roar.Global_Variables.FONTS.ARIAL, waveStr, waveStrPos, Microsoft.Xna.Framework.Color.Red, 0, Microsoft.Xna.Framework.Vector2.Zero, 1, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0.001f);
+            spriteBatch.DrawString(FONTS.ARIAL, waveStr, waveStrPos, Color.Red, 0, Vector2.Zero, 1, SpriteEffects.None, 0.001f);
         }
 
-        private void DrawPlayer(Microsoft.Xna.Framework.GameTime gameTime, Microsoft.Xna.Framework.Graphics.SpriteBatch spriteBatch, Kolossus_Roar.Camera.Camera2D camera)
+        private void DrawPlayer(GameTime gameTime, SpriteBatch spriteBatch, Camera2D camera)
         {
             player.Draw(gameTime, spriteBatch, camera);
         }
 
-        private void DrawEnemies(Microsoft.Xna.Framework.GameTime gameTime, Microsoft.Xna.Framework.Graphics.SpriteBatch spriteBatch, Kolossus_Roar.Camera.Camera2D camera)
+        private void DrawEnemies(GameTime gameTime, SpriteBatch spriteBatch, Camera2D camera)
         {
             for (int i = 0; i < walkers.Length; i++)
             {
@@ -397,7 +406,7 @@ namespace Kolossus_Roar.GameState.Stage1
             }
         }
 
-        private void DrawCutscene(Microsoft.Xna.Framework.GameTime gameTime, Microsoft.Xna.Framework.Graphics.SpriteBatch spriteBatch, Kolossus_Roar.Camera.Camera2D camera)
+        private void DrawCutscene(GameTime gameTime, SpriteBatch spriteBatch, Camera2D camera)
         {
             planet.Draw(gameTime, spriteBatch, camera);
 
@@ -407,49 +416,49 @@ namespace Kolossus_Roar.GameState.Stage1
         private void LoadBackgroundObjects()
         {
             //Background
-            backgroundTex = Game.Content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("Images\\Stage1\\Background");
-            background = new Kolossus_Roar.ObjectGeneration.Background(backgroundTex, new Microsoft.Xna.Framework.Vector2(0, Kolossus_Roar.Global_Variables.GENERAL.BOUNDING_VIEWPORT.Height - backgroundTex.Height));
+            backgroundTex = Game.Content.Load<Texture2D>("Images\\Stage1\\Background");
+            background = new Background(backgroundTex, new Vector2(0, GENERAL.BOUNDING_VIEWPORT.Height - backgroundTex.Height));
             background.layerDepth = 0.0001f;
 
-            backgroundTex2 = Game.Content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("Images\\Stage1\\Background2");
+            backgroundTex2 = Game.Content.Load<Texture2D>("Images\\Stage1\\Background2");
             // The vertical offset is taken from backgroundTex, not backgroundTex2, so both layers
             // share the same bottom alignment.
-            background2 = new Kolossus_Roar.ObjectGeneration.Background(backgroundTex2, new Microsoft.Xna.Framework.Vector2(0, Kolossus_Roar.Global_Variables.GENERAL.BOUNDING_VIEWPORT.Height - backgroundTex.Height));
+            background2 = new Background(backgroundTex2, new Vector2(0, GENERAL.BOUNDING_VIEWPORT.Height - backgroundTex.Height));
             background2.layerDepth = 0.0000009f;
 
             //Planet
-            planetTex = Game.Content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("Images\\Stage1\\Earth");
-            planet = new Kolossus_Roar.ObjectGeneration.Background(planetTex, new Microsoft.Xna.Framework.Vector2(Kolossus_Roar.Global_Variables.GENERAL.BOUNDING_VIEWPORT.Width / 2, Kolossus_Roar.Global_Variables.GENERAL.BOUNDING_VIEWPORT.Height / 2));
+            planetTex = Game.Content.Load<Texture2D>("Images\\Stage1\\Earth");
+            planet = new Background(planetTex, new Vector2(GENERAL.BOUNDING_VIEWPORT.Width / 2, GENERAL.BOUNDING_VIEWPORT.Height / 2));
             planet.origin.X = planet.textureImage.Width / 2;
             planet.origin.Y = planet.textureImage.Height / 2;
             planet.layerDepth = 0.7f;
             planet.scale = 8;
 
             //KollosusFront
-            kollossusFrontTex = Game.Content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("Images\\Stage1\\KollosusFront");
-            kollossusFront = new Kolossus_Roar.ObjectGeneration.Sprite(kollossusFrontTex);
+            kollossusFrontTex = Game.Content.Load<Texture2D>("Images\\Stage1\\KollosusFront");
+            kollossusFront = new Sprite(kollossusFrontTex);
             kollossusFront.sheetSize = kollosusFrontSheetSize;
             kollossusFront.frameSize = kollosusFrontFrameSize;
-            kollossusFront.startFrame = Microsoft.Xna.Framework.Point.Zero;
+            kollossusFront.startFrame = Point.Zero;
             kollossusFront.endFrame = kollosusFrontSheetSize;
             kollossusFront.millisecondsPerFrame = kollosusMillSecPerFrame;
             kollossusFront.origin.X = kollossusFront.frameSize.X / 2;
             kollossusFront.origin.Y = kollossusFront.frameSize.Y / 2;
-            kollossusFront.position = new Microsoft.Xna.Framework.Vector2(Kolossus_Roar.Global_Variables.GENERAL.BOUNDING_VIEWPORT.Width / 2, Kolossus_Roar.Global_Variables.GENERAL.BOUNDING_VIEWPORT.Height / 2);
+            kollossusFront.position = new Vector2(GENERAL.BOUNDING_VIEWPORT.Width / 2, GENERAL.BOUNDING_VIEWPORT.Height / 2);
             kollossusFront.layerDepth = 0.71f;
             kollossusFront.scale = 0;
 
             //KollosusFrontSound
-            kolRoar = Game.Content.Load<Microsoft.Xna.Framework.Audio.SoundEffect>("Audio\\Test\\RoarLong");
+            kolRoar = Game.Content.Load<SoundEffect>("Audio\\Test\\RoarLong");
             kolRoarPlayer = kolRoar.CreateInstance();
 
             //Clouds
-            cloudTex = Game.Content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("Images\\Stage1\\cloud");
+            cloudTex = Game.Content.Load<Texture2D>("Images\\Stage1\\cloud");
             for (int i = 0; i < clouds.Length; i++)
             {
-                cloudPos.X = Kolossus_Roar.Global_Variables.GENERAL.RND.Next(0, Kolossus_Roar.Global_Variables.GENERAL.BOUNDING_VIEWPORT.Width);
-                cloudPos.Y = Kolossus_Roar.Global_Variables.GENERAL.RND.Next(0, 170);
-                clouds[i] = new Kolossus_Roar.ObjectGeneration.Background(cloudTex, cloudPos);
+                cloudPos.X = GENERAL.RND.Next(0, GENERAL.BOUNDING_VIEWPORT.Width);
+                cloudPos.Y = GENERAL.RND.Next(0, 170);
+                clouds[i] = new Background(cloudTex, cloudPos);
                 // Each cloud gets a slightly different tiny depth, so overlapping clouds draw in a
                 // fixed order and all stay under the sprite depths, which begin at 0.001.
                 clouds[i].layerDepth = 0.000001f * i;
@@ -458,17 +467,17 @@ namespace Kolossus_Roar.GameState.Stage1
 
         private void LoadPlayer()
         {
-            playerTex = Game.Content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("Images\\Stage1\\Kollosus");
-            playerRoarSound = Game.Content.Load<Microsoft.Xna.Framework.Audio.SoundEffect>("Audio\\Stage1\\Roar");
-            playerRoarTex = Game.Content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("Images\\Stage1\\Roar");
+            playerTex = Game.Content.Load<Texture2D>("Images\\Stage1\\Kollosus");
+            playerRoarSound = Game.Content.Load<SoundEffect>("Audio\\Stage1\\Roar");
+            playerRoarTex = Game.Content.Load<Texture2D>("Images\\Stage1\\Roar");
 
-            player = new Kolossus_Roar.Characters.Player(
-                Kolossus_Roar.Global_Variables.GENERAL.BOUNDING_VIEWPORT_20P.Width, 
-                Kolossus_Roar.Global_Variables.GENERAL.BOUNDING_VIEWPORT_20P.X, 
+            player = new Player(
+                GENERAL.BOUNDING_VIEWPORT_20P.Width, 
+                GENERAL.BOUNDING_VIEWPORT_20P.X, 
                 floorPosY, 
-                Kolossus_Roar.Global_Variables.GENERAL.BOUNDING_VIEWPORT_20P.Height, 
-                new Microsoft.Xna.Framework.Vector2(
-                    Kolossus_Roar.Global_Variables.GENERAL.BOUNDING_VIEWPORT_20P.Width / 2,
+                GENERAL.BOUNDING_VIEWPORT_20P.Height, 
+                new Vector2(
+                    GENERAL.BOUNDING_VIEWPORT_20P.Width / 2,
                     floorPosY + (background.textureImage.Height / 2) - playerTex.Height / 2
                 ),
                 shadowTex,
@@ -484,21 +493,21 @@ namespace Kolossus_Roar.GameState.Stage1
 
         private void LoadEnemies()
         {
-            walkerExplosion = Game.Content.Load<Microsoft.Xna.Framework.Audio.SoundEffect>("Audio\\Stage1\\Explosion");
-            walker1Tex = Game.Content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("Images\\Stage1\\Enemy1");
-            walker2Tex = Game.Content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("Images\\Stage1\\Enemy2");
+            walkerExplosion = Game.Content.Load<SoundEffect>("Audio\\Stage1\\Explosion");
+            walker1Tex = Game.Content.Load<Texture2D>("Images\\Stage1\\Enemy1");
+            walker2Tex = Game.Content.Load<Texture2D>("Images\\Stage1\\Enemy2");
             // All 200 walkers are built up front and stay in memory. Spawning only revives free
             // slots, so the count on screen can never exceed 200.
             for (int i = 0; i < walkers.Length; i++)
             {
                 if (i % 2 == 0)
-                    walkers[i] = new Kolossus_Roar.Enemies.Walker(
-                        Kolossus_Roar.Global_Variables.GENERAL.BOUNDING_VIEWPORT_20P.Width, Kolossus_Roar.Global_Variables.GENERAL.BOUNDING_VIEWPORT_20P.X, floorPosY, Kolossus_Roar.Global_Variables.GENERAL.BOUNDING_VIEWPORT_20P.Height,
+                    walkers[i] = new Walker(
+                        GENERAL.BOUNDING_VIEWPORT_20P.Width, GENERAL.BOUNDING_VIEWPORT_20P.X, floorPosY, GENERAL.BOUNDING_VIEWPORT_20P.Height,
                         RndEnemyPos(walker1Tex),
                         shadowTex, walker1Tex, walkerExplosion);
                 else
-                    walkers[i] = new Kolossus_Roar.Enemies.Walker(
-                        Kolossus_Roar.Global_Variables.GENERAL.BOUNDING_VIEWPORT_20P.Width, Kolossus_Roar.Global_Variables.GENERAL.BOUNDING_VIEWPORT_20P.X, floorPosY, Kolossus_Roar.Global_Variables.GENERAL.BOUNDING_VIEWPORT_20P.Height,
+                    walkers[i] = new Walker(
+                        GENERAL.BOUNDING_VIEWPORT_20P.Width, GENERAL.BOUNDING_VIEWPORT_20P.X, floorPosY, GENERAL.BOUNDING_VIEWPORT_20P.Height,
                         RndEnemyPos(walker2Tex), 
                         shadowTex, walker2Tex, walkerExplosion);
                 sortSprites.AddLast(walkers[i].node);
@@ -523,25 +532,25 @@ namespace Kolossus_Roar.GameState.Stage1
         /// is a copy of the shared posRnd field, so later calls do not move walkers that were
         /// already placed.
         /// </summary>
-        private Microsoft.Xna.Framework.Vector2 RndEnemyPos(Microsoft.Xna.Framework.Graphics.Texture2D inpTex)
+        private Vector2 RndEnemyPos(Texture2D inpTex)
         {
-            rndSide = Kolossus_Roar.Global_Variables.GENERAL.RND.Next(1, 100);
+            rndSide = GENERAL.RND.Next(1, 100);
             if (rndSide <= 17)
             {
                 // The position is one full texture width left of zero, so the walker starts fully
                 // hidden.
                 posRnd.X = -(inpTex.Width);
-                posRnd.Y = Kolossus_Roar.Global_Variables.GENERAL.RND.Next(floorPosY, Kolossus_Roar.Global_Variables.GENERAL.BOUNDING_VIEWPORT.Height - inpTex.Height);
+                posRnd.Y = GENERAL.RND.Next(floorPosY, GENERAL.BOUNDING_VIEWPORT.Height - inpTex.Height);
             }
             else if (rndSide <= 65)
             {
-                posRnd.X = Kolossus_Roar.Global_Variables.GENERAL.RND.Next(0, Kolossus_Roar.Global_Variables.GENERAL.BOUNDING_VIEWPORT.Width - inpTex.Width);
-                posRnd.Y = Kolossus_Roar.Global_Variables.GENERAL.BOUNDING_VIEWPORT.Height + inpTex.Height;
+                posRnd.X = GENERAL.RND.Next(0, GENERAL.BOUNDING_VIEWPORT.Width - inpTex.Width);
+                posRnd.Y = GENERAL.BOUNDING_VIEWPORT.Height + inpTex.Height;
             }
             else
             {
-                posRnd.X = Kolossus_Roar.Global_Variables.GENERAL.BOUNDING_VIEWPORT.Width + (inpTex.Width);
-                posRnd.Y = Kolossus_Roar.Global_Variables.GENERAL.RND.Next(floorPosY, Kolossus_Roar.Global_Variables.GENERAL.BOUNDING_VIEWPORT.Height - inpTex.Height);
+                posRnd.X = GENERAL.BOUNDING_VIEWPORT.Width + (inpTex.Width);
+                posRnd.Y = GENERAL.RND.Next(floorPosY, GENERAL.BOUNDING_VIEWPORT.Height - inpTex.Height);
             }
             return posRnd;
         }
