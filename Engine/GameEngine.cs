@@ -53,7 +53,7 @@ namespace Kolossus_Roar.Engine
         private Point pressStartSheetSize = new Point(1,0);
         private Point pressStartFrameSize = new Point(278, 31);
         private Vector2 pressStartPosition = new Vector2(500, 200);
-        private int pressStartMillisecondsPerSecond = 300;
+        private int pressStartMillisecondsPerFrame = 300;
 
         // Game state variable
         private GameState currentGameState = GameState.Start;
@@ -198,7 +198,7 @@ namespace Kolossus_Roar.Engine
             pressStart.startFrame = Point.Zero;
             pressStart.currentFrame = pressStart.startFrame;
             pressStart.endFrame = pressStart.sheetSize;
-            pressStart.millisecondsPerFrame = pressStartMillisecondsPerSecond;
+            pressStart.millisecondsPerFrame = pressStartMillisecondsPerFrame;
             pressStart.layerDepth = menuLayerDepth;
 
             // Create the gameWin background and menu

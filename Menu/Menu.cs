@@ -87,14 +87,14 @@ namespace Kolossus_Roar.Menu
 
                 // Any new A press confirms, whatever item is selected; callers read
                 // selectedMenuItem.
-                if (StartGame(gamePadState, oldGamePadState))
+                if (ConfirmPressed(gamePadState, oldGamePadState))
                     return true;
             }
 
             return false;
         }
 
-        bool StartGame(GamePadState gamePadState, GamePadState oldGamePadState)
+        bool ConfirmPressed(GamePadState gamePadState, GamePadState oldGamePadState)
         {
             if (gamePadState.Buttons.A == ButtonState.Pressed && oldGamePadState.Buttons.A == ButtonState.Released)
             {

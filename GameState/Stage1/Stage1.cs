@@ -62,12 +62,12 @@ namespace Kolossus_Roar.GameState.Stage1
         //Planet
         Background planet;
         Texture2D planetTex;
-        float planetScale = 0;
+        float planetScaleStep = 0;
         float planetScaleInc = 0.0001f;
         //KollossusFront
         Sprite kollossusFront;
         Texture2D kollossusFrontTex;
-        float kollosussScale = 0;
+        float kollosusScaleStep = 0;
         float kollosusScaleInc = 0.000015f;
         Point kollosusFrontSheetSize = new Point(1, 0);
         Point kollosusFrontFrameSize = new Point(395, 498);
@@ -137,8 +137,8 @@ namespace Kolossus_Roar.GameState.Stage1
             // would make the next cutscene start at the speed the last one ended with.
             kollossusFront.scale = 0;
             planet.scale = 8;
-            kollosussScale = 0;
-            planetScale = 0;
+            kollosusScaleStep = 0;
+            planetScaleStep = 0;
 
             difficultyTimer = 0;
             difficultyCur = 0;
@@ -334,14 +334,14 @@ namespace Kolossus_Roar.GameState.Stage1
                 planet.scale = 0;
             else 
             {
-                planet.scale -= planetScale;
-                planetScale += planetScaleInc;
+                planet.scale -= planetScaleStep;
+                planetScaleStep += planetScaleInc;
             }
 
             // The growth rate also increases each update. After about 400 updates the scale is
             // roughly 0.000015 × 400² / 2 ≈ 1.2.
-            kollossusFront.scale += kollosussScale;
-            kollosussScale += kollosusScaleInc;
+            kollossusFront.scale += kollosusScaleStep;
+            kollosusScaleStep += kollosusScaleInc;
             
 
 

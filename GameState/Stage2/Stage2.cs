@@ -47,7 +47,7 @@ namespace Kolossus_Roar.GameState.Stage2
 
         Background alienWorld;
         Texture2D alienWorldTex;
-        float alienWorldScale = 0;
+        float alienWorldScaleStep = 0;
         /// <summary>
         /// Added to the per-frame growth each frame, so the alien world's scale grows faster and
         /// faster, in a quadratic curve, during the cutscene.
@@ -56,7 +56,7 @@ namespace Kolossus_Roar.GameState.Stage2
 
         Background kollossusBack;
         Texture2D kollossusBackTex;
-        float kollosussScale = 0;
+        float kollosusScaleStep = 0;
         /// <summary>
         /// One tenth of the alien world's rate, so the creature's back shrinks more slowly than the
         /// world grows.
@@ -145,8 +145,8 @@ namespace Kolossus_Roar.GameState.Stage2
             kollossusBack.scale = 1;
             alienWorld.scale = 1;
 
-            kollosussScale = 0;
-            alienWorldScale = 0;
+            kollosusScaleStep = 0;
+            alienWorldScaleStep = 0;
 
             alienWorld.position = new Vector2(GENERAL.BOUNDING_VIEWPORT.Width / 2, GENERAL.BOUNDING_VIEWPORT.Height / 2);
             kollossusBack.position = new Vector2(GENERAL.BOUNDING_VIEWPORT.Width / 2, GENERAL.BOUNDING_VIEWPORT.Height / 2);
@@ -252,8 +252,8 @@ namespace Kolossus_Roar.GameState.Stage2
 
             // The scale is added before its rate grows, so on the first cutscene frame the scale
             // stays at 1.
-            alienWorld.scale += alienWorldScale;
-            alienWorldScale += alienWorldScaleInc;
+            alienWorld.scale += alienWorldScaleStep;
+            alienWorldScaleStep += alienWorldScaleInc;
 
             // Scale is clamped at 0 so it never goes negative. Once it reaches 0, the shrink rate
             // stops growing.
@@ -261,8 +261,8 @@ namespace Kolossus_Roar.GameState.Stage2
                 kollossusBack.scale = 0;
             else
             {
-                kollossusBack.scale -= kollosussScale;
-                kollosussScale += kollosusScaleInc;
+                kollossusBack.scale -= kollosusScaleStep;
+                kollosusScaleStep += kollosusScaleInc;
             }
         }
 

@@ -20,7 +20,7 @@ namespace Kolossus_Roar.GameState.Stage3
         public Background laserLeft; 
         public Background laserRight;
 
-        //tracer pos adjust
+        //laser pos adjust
         float posXAdjLaserLeft = 54;
         float posYAdjLaserLeft = 80;
 
