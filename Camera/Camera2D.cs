@@ -58,8 +58,6 @@ namespace Kolossus_Roar.Camera
     */
         public void Update(GameTime gameTime, Vector2 position)
         {
-            float dt = (float)gameTime.ElapsedGameTime.TotalSeconds;
-
             // Centres the view on the midpoint between the outer players. The 130 widens the span,
             // presumably by one sprite width, and 640 is half of a 1280-wide screen. For example,
             // players at 1000 and 1200 give 1000 + 165 - 640 = 525.

@@ -38,17 +38,16 @@ namespace Kolossus_Roar.Menu
             this.stringPosStart = stringPosStart;
 
             this.selections = selections;
-            MenuItem[] items = new MenuItem[selections.Length];
-            this.menuItems = items;
+            this.menuItems = new MenuItem[selections.Length];
 
             for (int i = 0; i < selections.Length; i++)
             {
                 // Items are spaced stringPositionYInterval (30) pixels apart, so item 2 sits 60
                 // pixels below the first; the first starts selected.
                 if (i == 0)
-                    items[i] = new MenuItem(stringPosStart.X, stringPosStart.Y, font, 1f, true, colorUnselected, colorSelected, true, selections[i]);
+                    menuItems[i] = new MenuItem(stringPosStart.X, stringPosStart.Y, font, 1f, true, colorUnselected, colorSelected, true, selections[i]);
                 else
-                    items[i] = new MenuItem(stringPosStart.X, stringPosStart.Y + (stringPositionYInterval * i), font, 1f, false, colorUnselected, colorSelected, false, selections[i]);
+                    menuItems[i] = new MenuItem(stringPosStart.X, stringPosStart.Y + (stringPositionYInterval * i), font, 1f, false, colorUnselected, colorSelected, false, selections[i]);
             }
         }
 

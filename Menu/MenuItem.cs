@@ -43,7 +43,7 @@ namespace Kolossus_Roar.Menu
             this.selected = selected;
             this.stringUsed = stringUsed;
 
-            position = new Vector2((float)positionX, (float)positionY);
+            position = new Vector2(positionX, positionY);
             // The origin is the text's centre, so the position names where the middle of the
             // string is drawn and growth scales out evenly from it.
             origin = new Vector2(font.MeasureString(stringUsed).X / 2, font.MeasureString(stringUsed).Y / 2);

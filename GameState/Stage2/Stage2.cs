@@ -233,7 +233,7 @@ namespace Kolossus_Roar.GameState.Stage2
 
             // Remaining seconds as a double, for example 12345 ms left shows "12.345". This can go
             // negative by up to one frame on the last tick.
-            timeLeftNum = (((stageMilliseconds - stageTimer) / 1000d)).ToString();
+            timeLeftNum = ((stageMilliseconds - stageTimer) / 1000d).ToString();
         }
 
         //updates destination stage

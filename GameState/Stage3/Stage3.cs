@@ -65,7 +65,7 @@ namespace Kolossus_Roar.GameState.Stage3
             boss.healthCur = boss.healthMax;
             // The bar width is the share of health left times 500, so at 11 of 11 it is the full
             // 500 pixels.
-            bossHealthBar.textureImageRect.Width = (int)((float)boss.healthCur / (float)boss.healthMax * bossHealthBarFrameSizeDef.X);
+            bossHealthBar.textureImageRect.Width = (int)((float)boss.healthCur / boss.healthMax * bossHealthBarFrameSizeDef.X);
             boss.speed.X = bossSpeedXDef;
             boss.position.X = Global_Variables.GENERAL.BOUNDING_VIEWPORT_10P.X;
             bossShootLaserMill = bossShootLaserMillDef;
@@ -140,7 +140,7 @@ namespace Kolossus_Roar.GameState.Stage3
                     asteroid.alive = false;
                     // For example, at 7 of 11 health the bar is 7 / 11 * 500 = 318 pixels wide
                     // after integer truncation.
-                    bossHealthBar.textureImageRect.Width = (int)((float)boss.healthCur / (float)boss.healthMax * bossHealthBarFrameSizeDef.X);
+                    bossHealthBar.textureImageRect.Width = (int)((float)boss.healthCur / boss.healthMax * bossHealthBarFrameSizeDef.X);
                     // Damage taken is compared with the next difficulty threshold; with a step of
                     // 1 every hit raises speed and laser rate.
                     if (bossMaxHealth - boss.healthCur >= difficultyCur + difficultyInc)

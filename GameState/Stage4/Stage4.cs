@@ -179,7 +179,7 @@ namespace Kolossus_Roar.GameState.Stage4
                     // Health bar width is health/max × 500. Example: 37 of 100 gives 185 pixels.
                     // The float math avoids integer division, which would give 0 until health is
                     // full.
-                    bossHealthBar.textureImageRect.Width = (int)((((float)boss.healthCur) / ((float)boss.healthMax)) * bossHealthBarFrameSizeDef.X);
+                    bossHealthBar.textureImageRect.Width = (int)((float)boss.healthCur / boss.healthMax * bossHealthBarFrameSizeDef.X);
 
                     // Stage Complete
                     if (!boss.alive)
