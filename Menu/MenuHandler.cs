@@ -16,7 +16,7 @@ namespace Kolossus_Roar.Menu
         Rectangle[] scrollingBackgroundsPos;
 
         Texture2D foreground;
-        Rectangle foregroundPos = new Rectangle(0 , 0, 1280, 720);
+        Rectangle foregroundPos = GENERAL.BOUNDING_VIEWPORT;
 
         bool scrollingBackgroundBool = false, foregroundBool = false;
 
@@ -55,7 +55,7 @@ namespace Kolossus_Roar.Menu
             for (int i = 0; i < scrollingBackgrounds.Length; i++)
             {
                 // Panels are laid side by side, each 1280 wide, starting at x = 0.
-                scrollingBackgroundsPos[i] = new Rectangle(1280 * i, 0, 1280, 720);
+                scrollingBackgroundsPos[i] = new Rectangle(GENERAL.BOUNDING_VIEWPORT.Width * i, 0, GENERAL.BOUNDING_VIEWPORT.Width, GENERAL.BOUNDING_VIEWPORT.Height);
             }
 
             this.foreground = foreground;
@@ -80,7 +80,7 @@ namespace Kolossus_Roar.Menu
             scrollingBackgroundsPos = new Rectangle[scrollingBackgrounds.Length];
             for (int i = 0; i < scrollingBackgrounds.Length; i++)
             {
-                scrollingBackgroundsPos[i] = new Rectangle(1280 * i, 0, 1280, 720);
+                scrollingBackgroundsPos[i] = new Rectangle(GENERAL.BOUNDING_VIEWPORT.Width * i, 0, GENERAL.BOUNDING_VIEWPORT.Width, GENERAL.BOUNDING_VIEWPORT.Height);
             }
 
             this.foreground = foreground;
@@ -128,8 +128,8 @@ namespace Kolossus_Roar.Menu
             for (int i = 0; i < scrollingBackgrounds.Length; i++)
             {
                 scrollingBackgroundsPos[i].X--;
-                if (scrollingBackgroundsPos[i].X <= -1280)
-                    scrollingBackgroundsPos[i].X = 1280;
+                if (scrollingBackgroundsPos[i].X <= -GENERAL.BOUNDING_VIEWPORT.Width)
+                    scrollingBackgroundsPos[i].X = GENERAL.BOUNDING_VIEWPORT.Width;
             }
         }
 

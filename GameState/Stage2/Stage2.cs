@@ -172,7 +172,7 @@ namespace Kolossus_Roar.GameState.Stage2
                 // Stars are spread over one screen width from x = 0, which matches the camera X
                 // set to 0 above.
                 stars[i].position.X = GENERAL.RND.Next(0, GENERAL.BOUNDING_VIEWPORT.Width);
-                stars[i].position.Y = GENERAL.RND.Next(0, 720);
+                stars[i].position.Y = GENERAL.RND.Next(0, GENERAL.BOUNDING_VIEWPORT.Height);
             }
         }
 
@@ -276,7 +276,7 @@ namespace Kolossus_Roar.GameState.Stage2
                 if (stars[i].position.X <= camera._position.X)
                 {
                     starPos.X = GENERAL.RND.Next((int)camera._position.X + GENERAL.BOUNDING_VIEWPORT.Width, (int)camera._position.X + GENERAL.BOUNDING_VIEWPORT.Width + 200);
-                    starPos.Y = GENERAL.RND.Next(0, 720);
+                    starPos.Y = GENERAL.RND.Next(0, GENERAL.BOUNDING_VIEWPORT.Height);
                     stars[i].position = starPos;
                 }
             }
@@ -511,7 +511,7 @@ namespace Kolossus_Roar.GameState.Stage2
             for (int i = 0; i < stars.Length; i++)
             {
                 starPos.X = GENERAL.RND.Next(0, GENERAL.BOUNDING_VIEWPORT.Width);
-                starPos.Y = GENERAL.RND.Next(0, 720);
+                starPos.Y = GENERAL.RND.Next(0, GENERAL.BOUNDING_VIEWPORT.Height);
 
                 stars[i] = new Background(starsTex, starPos);
                 stars[i].layerDepth = 0.01f;

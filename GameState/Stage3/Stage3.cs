@@ -229,7 +229,7 @@ namespace Kolossus_Roar.GameState.Stage3
             {
                 starPos.X = Global_Variables.GENERAL.RND.Next(0, Global_Variables.GENERAL.BOUNDING_VIEWPORT.Width);
                 // Stars take a random X within the viewport width and a random Y from 0 up to 720.
-                starPos.Y = Global_Variables.GENERAL.RND.Next(0, 720);
+                starPos.Y = Global_Variables.GENERAL.RND.Next(0, Global_Variables.GENERAL.BOUNDING_VIEWPORT.Height);
                 stars[i] = new ObjectGeneration.Background(starsTex, starPos);
                 stars[i].layerDepth = 0.01f;
             }
